@@ -1,0 +1,33 @@
+/// <summary>
+/// A plain data holder with no logic; its field names have to match the data it is filled from.
+/// </summary>
+public class GPGAchievementMetadata
+{
+	public string formattedCompletedSteps;
+
+	public string achievementId;
+
+	public string achievementDescription;
+
+	public int numberOfSteps;
+
+	public int type;
+
+	public double lastUpdatedTimestamp;
+
+	public string formattedNumberOfSteps;
+
+	public int state;
+
+	public double progress;
+
+	public string revealedIconUrl;
+
+	public string unlockedIconUrl;
+
+	public string name;
+
+	public int completedSteps;
+
+	public long xpValue;
+}
