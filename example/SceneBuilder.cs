@@ -103,8 +103,8 @@ public static class SceneBuilder
         gs.LeaderboardBtnObj = Btn("Leaderboard", m, 5, 0, -120, -200);
         gs.ExitBtnObj = Btn("Exit", m, 5, 1, 120, -200);
         gs.EveryPlayBtnObj = Btn("Everyplay", m, 6, 0, 0, -280);
-        gs.EnglishObjArr = new[] { Text("EnglishTitle", m, 0, 350, "RIVER FIGHTER").gameObject };
-        gs.PersianObjArr = new[] { Text("PersianTitle", m, 0, 350, "(fa) RIVER FIGHTER").gameObject };
+        TextMesh englishTitle = Text("EnglishTitle", m, 0, 350, "RIVER FIGHTER");
+        TextMesh persianTitle = Text("PersianTitle", m, 0, 350, "(fa) RIVER FIGHTER");
 
         // Settings
         SettingsMenu = gs.SettingsMenuObj = Obj("SettingsMenu", u, 0, 0);
@@ -173,7 +173,10 @@ public static class SceneBuilder
         Btn("Retry", g, 23, 0, 0, -200, 120);
         Btn("ShopFromGameOver", g, 25, 0, 150, -200, 120);
 
-        BuildShop(u, r);
+        ShopManager shop = BuildShop(u, r);
+        gs.ShopMenuObj = ShopMenu;
+        gs.EnglishObjArr = new[] { englishTitle.gameObject, shop.EnglishInfo.gameObject, shop.ScoreCoinsEnglishText.gameObject };
+        gs.PersianObjArr = new[] { persianTitle.gameObject, shop.PersianInfo.gameObject, shop.ScoreCoinsPersianText.gameObject };
 
         // Managers
         Add<CoreManager>(Obj("CoreManager", r, 0, 0));
@@ -230,7 +233,7 @@ public static class SceneBuilder
         root.SetActive(true);
     }
     /************************************************/
-    private static void BuildShop(Transform u, Transform r)
+    private static ShopManager BuildShop(Transform u, Transform r)
     {
         ShopMenu = Obj("ShopMenu", u, 0, 0);
         Transform s = ShopMenu.transform;
@@ -301,6 +304,7 @@ public static class SceneBuilder
         Btn("CloseItem", w, 35, 0, 100, -150, 160);
         ShopMenu.SetActive(false);
         ItemInfoWindow.SetActive(false);
+        return shop;
     }
     /************************************************/
     /// <summary>One map, 3283.2 long: banks, a fuel depot, a ship or heli, a house, a jet, a

@@ -284,6 +284,13 @@ public class UI_Manager : MonoBehaviour
    
     public void ShowContinueMessage()
     {
+        // alertButtonClickedEvent compares the clicked label with _videoAdContinuePositiveString,
+        // and a YES plays the video that continues the run (reward id 1).
+        if (AdManager.Instance.IsVideoAvailable())
+        {
+            EtceteraAndroid.showAlert("Continue", "Watch a video to continue the game?", "NO", _videoAdContinuePositiveString);
+            CurMessage = EtceteraMessageType.videoAdContinueGame;
+        }
     }
 
     #region Etcetera Message Result

@@ -101,18 +101,28 @@ namespace UnityEngine
 		private static void RunTriggers()
 		{
 			List<BoxCollider2D> cols = new List<BoxCollider2D>();
+			List<Vector3> mins = new List<Vector3>(), maxs = new List<Vector3>();
 			foreach (BoxCollider2D c in All<BoxCollider2D>())
+			{
 				if (c.enabled && c.gameObject.activeInHierarchy)
+				{
+					Vector3 min, max;
+					c.Bounds(out min, out max);
 					cols.Add(c);
+					mins.Add(min);
+					maxs.Add(max);
+				}
+			}
 			HashSet<(BoxCollider2D, BoxCollider2D)> now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
 			for (int i = 0; i < cols.Count; i++)
 				for (int j = i + 1; j < cols.Count; j++)
-					if (cols[i].gameObject != cols[j].gameObject && cols[i].Overlaps(cols[j]))
+					if (mins[i].x < maxs[j].x && mins[j].x < maxs[i].x && mins[i].y < maxs[j].y && mins[j].y < maxs[i].y && cols[i].gameObject != cols[j].gameObject)
 						now.Add((cols[i], cols[j]));
+			HashSet<BoxCollider2D> alive = new HashSet<BoxCollider2D>(cols);
 			foreach ((BoxCollider2D a, BoxCollider2D b) in _pairs)
 			{
 				// A collider that was switched off or destroyed leaves its pairs without a message.
-				if (!now.Contains((a, b)) && cols.Contains(a) && cols.Contains(b))
+				if (!now.Contains((a, b)) && alive.Contains(a) && alive.Contains(b))
 					SendTrigger("OnTriggerExit2D", a, b);
 			}
 			foreach ((BoxCollider2D a, BoxCollider2D b) in now)

@@ -214,14 +214,6 @@ namespace UnityEngine
 			max = new Vector3(c.x + hx, c.y + hy);
 		}
 
-		internal bool Overlaps(BoxCollider2D o)
-		{
-			Vector3 aMin, aMax, bMin, bMax;
-			Bounds(out aMin, out aMax);
-			o.Bounds(out bMin, out bMax);
-			return aMin.x < bMax.x && bMin.x < aMax.x && aMin.y < bMax.y && bMin.y < aMax.y;
-		}
-
 		internal override bool Contains(Vector2 p)
 		{
 			Vector3 min, max;
