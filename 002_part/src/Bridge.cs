@@ -57,6 +57,7 @@ public class Bridge : HitObject
         MapManager.Instance.LoadAsyncMaps();
         // The score including the bridge is saved so a continue starts after it.
         GameScene.Instance.LastScore = GameScene.Instance.Score;
+        gameObject.SetActive(false);
     }
 
     protected override void OnTouch(Collider2D collider2D)
