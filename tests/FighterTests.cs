@@ -123,6 +123,7 @@ public class FighterTests : GameTest
         Do("hold Fire", "wait 3", "release Fire", "hold Left", "wait 1", "release Left");
         Assert.Equal(GameState.GamePause, State);
         Assert.False(MyFighter.enabled);
+        Assert.False(RecManager.Instance.RecBtnObj.activeSelf);
         Assert.Equal(3, Scene.LifeCount);
         Do("wait 2");
         Assert.Equal(GameState.WaitForReset, State);
@@ -161,5 +162,53 @@ public class FighterTests : GameTest
         Do("wait 32");
         Assert.Equal(1, MapManager.Instance.CurrentMapId);
         Assert.Equal(GameState.Game, State);
+    }
+
+    [Fact]
+    public void HitObjectsFollowTheirItems()
+    {
+        Own(ShopItems.NoFuelCrash);
+        Own(ShopItems.NoGround);
+        Fly();
+        Do("hold Left", "wait 0.48", "release Left", "hold Fire", "wait 1", "release Fire");
+        Assert.True(Find<Fuel>("Fuel").gameObject.activeSelf);
+        Assert.Equal(0, Scene.Score);
+        Do("hold Left", "wait 0.6", "release Left", "wait 8");
+        Assert.True(Find<HouseTree>("House").gameObject.activeSelf);
+
+        Own(ShopItems.HouseTreeCrash);
+        Fly();
+        Do("hold Left", "wait 1.1", "release Left", "wait 8");
+        Assert.False(Find<HouseTree>("House").gameObject.activeSelf);
+        Assert.Equal(20, Scene.Score);
+    }
+
+    [Fact]
+    public void ShipsMoveAndTurnAtBanksAndJetsCrossAndWrap()
+    {
+        Fly();
+        ShipHeli ship = Find<ShipHeli>("Ship");
+        Jet jet = Find<Jet>("Jet");
+        Do("wait 4");
+        Assert.True(ship.transform.position.x > 0);
+        Do("wait 5");
+        Assert.Equal(180, ship.transform.rotation.eulerAngles.y, 0);
+        Assert.True(jet.transform.position.x > -300);
+        Do("wait 2");
+        Assert.True(jet.transform.position.x < -300);
+        Assert.False(jet.enabled);
+    }
+
+    [Fact]
+    public void ScoreGivesCoinsEveryThousandAndALifeEveryTenThousand()
+    {
+        NewGame();
+        Scene.Score += 1000;
+        Assert.Equal(5, ShopManager.Instance.CoinsCount);
+        Scene.Score += 900;
+        Assert.Equal(5, ShopManager.Instance.CoinsCount);
+        Scene.Score += 8100;
+        Assert.Equal(4, Scene.LifeCount);
+        Assert.Equal(4, Scene.LastLifeCount);
     }
 }

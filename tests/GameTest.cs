@@ -45,10 +45,12 @@ public abstract class GameTest : IDisposable
         }
     }
 
-    /// <summary>Launch, New Game, Play: the level waits for the first shot.</summary>
+    /// <summary>Launch, New Game, Play: the level waits for the first shot. Ships start
+    /// moving as soon as they are seen, so runs repeat.</summary>
     protected static void NewGame()
     {
         Host.Launch();
+        Scene.MaxEnemyMoveDelay = 0;
         Do("tap 1", "tap 10 0");
     }
 
