@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-public enum GPGLeaderboardTimeScope { Unknown, Today, ThisWeek, AllTime }
+public enum GPGLeaderboardTimeScope { AllTime }
 
 public static class PlayGameServices
 {

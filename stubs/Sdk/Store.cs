@@ -32,13 +32,11 @@ namespace Soomla.Store
 
 		public string ProductId;
 		public Consumable consumable;
-		public double Price;
 
 		public MarketItem(string productId, Consumable consumable, double price)
 		{
 			ProductId = productId;
 			this.consumable = consumable;
-			Price = price;
 		}
 	}
 
@@ -53,13 +51,11 @@ namespace Soomla.Store
 
 	public class PurchasableVirtualItem
 	{
-		public string Name, Description, ItemId;
+		public string ItemId;
 		public PurchaseType PurchaseType;
 
 		public PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
 		{
-			Name = name;
-			Description = description;
 			ItemId = itemId;
 			PurchaseType = purchaseType;
 		}
@@ -67,15 +63,8 @@ namespace Soomla.Store
 
 	public class VirtualCurrencyPack : PurchasableVirtualItem
 	{
-		public int CurrencyAmount;
-		public string CurrencyItemId;
-
 		public VirtualCurrencyPack(string name, string description, string itemId, int currencyAmount, string currencyItemId, PurchaseType purchaseType)
-			: base(name, description, itemId, purchaseType)
-		{
-			CurrencyAmount = currencyAmount;
-			CurrencyItemId = currencyItemId;
-		}
+			: base(name, description, itemId, purchaseType) { }
 	}
 
 	public class NonConsumableItem : PurchasableVirtualItem
@@ -96,8 +85,6 @@ namespace Soomla.Store
 	public static class SoomlaStore
 	{
 		private static readonly List<PurchasableVirtualItem> _catalog = new List<PurchasableVirtualItem>();
-
-		public static IList<PurchasableVirtualItem> Catalog { get { return _catalog; } }
 
 		public static void Initialize(IStoreAssets assets)
 		{

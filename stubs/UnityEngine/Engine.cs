@@ -267,14 +267,8 @@ namespace UnityEngine
 
 		internal static void Destroy(Object obj)
 		{
-			if (obj is GameObject go)
-				_toDestroy.Add(go);
-			else if (obj is Component c)
-			{
-				Call(c, "OnDestroy");
-				c._destroyed = true;
-				c.gameObject._components.Remove(c);
-			}
+			// The game destroys whole objects only; as in Unity, at the end of the frame.
+			_toDestroy.Add((GameObject)obj);
 		}
 
 		private static void DestroyNow(GameObject go)

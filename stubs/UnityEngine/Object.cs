@@ -61,8 +61,6 @@ namespace UnityEngine
 		public int layer;
 		public Transform transform { get; private set; }
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -119,7 +117,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public Collider2D collider2D { get { return GetComponent<Collider2D>(); } }
 		public T GetComponent<T>() where T : class { return gameObject.GetComponent<T>(); }
 		public bool CompareTag(string t) { return gameObject.tag == t; }
@@ -161,7 +158,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return _localPosition; } set { _localPosition = value; } }
 		public Quaternion localRotation { get { return _localRotation; } set { _localRotation = value; } }
 		public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
-		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int i) { return _children[i]; }
 
 		// Setting the parent keeps the world position and rotation, as in Unity.

@@ -11,9 +11,9 @@ namespace UnityEngine
 {
 	public class HideInInspector : Attribute { }
 
-	public enum KeyCode { None, Escape }
+	public enum KeyCode { Escape }
 	public enum RuntimePlatform { Android, IPhonePlayer }
-	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+	public enum TextAnchor { LowerLeft }
 
 	public sealed class WaitForSeconds
 	{
@@ -25,10 +25,7 @@ namespace UnityEngine
 
 	// The scene is built when it is asked for; a coroutine waiting on it goes on at the end of
 	// that frame, once the new objects have started.
-	public class AsyncOperation
-	{
-		public bool isDone { get { return true; } }
-	}
+	public class AsyncOperation { }
 
 	public static class Time
 	{
@@ -195,19 +192,17 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger;
 		internal virtual bool Contains(Vector2 p) { return false; }
 	}
 
-	/// <summary>An axis-aligned box: size and offset scaled by the transform.</summary>
+	/// <summary>An axis-aligned box of the given size around the transform, scaled by it.</summary>
 	public class BoxCollider2D : Collider2D
 	{
 		public Vector2 size = new Vector2(1, 1);
-		public Vector2 offset;
 
 		internal void Bounds(out Vector3 min, out Vector3 max)
 		{
-			Vector3 c = transform.TransformPoint(offset);
+			Vector3 c = transform.position;
 			Vector3 s = transform.lossyScale;
 			float hx = Math.Abs(size.x * s.x) / 2, hy = Math.Abs(size.y * s.y) / 2;
 			min = new Vector3(c.x - hx, c.y - hy);
