@@ -306,7 +306,6 @@ namespace UnityEngine
 			FrameCount = 0;
 			Now = 0;
 			HasQuit = false;
-			FrameEnded = null;
 			Input.Clear();
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
@@ -317,7 +316,7 @@ namespace UnityEngine
 					if (t.ContainsGenericParameters)
 						continue;
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-						if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly && !f.IsLiteral && f.DeclaringType != typeof(Engine))
+						if (typeof(Delegate).IsAssignableFrom(f.FieldType) && !f.IsInitOnly)
 							f.SetValue(null, null);
 				}
 			}
