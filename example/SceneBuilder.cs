@@ -411,10 +411,9 @@ public static class SceneBuilder
     {
         GameObject digit = Obj("Digit", _prefabs, 0, 0, UILayer);
         Add<SpriteRenderer>(digit);
-        Anim(digit, 1, 10);
         NumberGUI number = Add<NumberGUI>(Obj(name, parent, x, y, UILayer));
         number.NumberOfDigits = digits;
-        number.DigitPrefab = digit.GetComponent<Animation2D>();
+        number.DigitPrefab = Anim(digit, 1, 10);
         return number;
     }
 }
