@@ -89,6 +89,13 @@ public class FighterTests : GameTest
         Do("wait 1");
         Assert.False(MyFighter.enabled);
         Assert.Equal(GameState.GamePause, State);
+
+        Own(ShopItems.NoFuelCrash);
+        NewGame();
+        Do("hold Fire", "hold Left", "wait 0.46", "release Left", "wait 2.8");
+        before = MyFighter.Fuel;
+        Do("wait 0.4");
+        Assert.True(MyFighter.Fuel > before);
     }
 
     [Fact]

@@ -42,7 +42,10 @@ public class Bullet : MonoBehaviour
         {
             // True uses the bullet up; false (MultiCrash, NoFuelCrash) lets it fly on.
             bool isUsed = hitObject.OnBulletHit();
-            GameScene.Instance.MyFighter.CheckBulletHitCollider(c);
+            if (!c.gameObject.activeSelf)
+            {
+                GameScene.Instance.MyFighter.CheckBulletHitCollider(c);
+            }
             if (isUsed)
             {
                 gameObject.SetActive(false);
