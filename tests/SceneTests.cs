@@ -347,5 +347,13 @@ public class SceneTests : GameTest
         // The finger slides off the button: the events stop and UI_BaseClass cancels the press.
         Do("press 31 2", "drag 0 300");
         Assert.False(MyFighter.Left);
+
+        // The pad is hidden while pressed and shown again: a later slide-off still cancels.
+        Do("lift", "press 31 2");
+        Scene.DpadControlTr.gameObject.SetActive(false);
+        Do("lift");
+        Scene.DpadControlTr.gameObject.SetActive(true);
+        Do("press 31 2", "drag 0 300");
+        Assert.False(MyFighter.Left);
     }
 }

@@ -20,6 +20,11 @@ public abstract class UI_BaseClass : MonoBehaviour {
         InputManager.Instance.OnMouseOrTouchEvent += OnMouseOrTouchEvent;
     }
 
+    // Hiding the object stops its pending checks, or starts none, so no toggle is left to undo.
+    private void OnEnable() {
+        _cancel = false;
+    }
+
     private void OnDestroy() {
         InputManager.Instance.OnMouseOrTouchEvent -= OnMouseOrTouchEvent;
     }

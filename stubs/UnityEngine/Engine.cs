@@ -44,12 +44,24 @@ namespace UnityEngine
 					yield return t;
 		}
 
+		// Awake once, then OnEnable each time the component comes to life on an active object.
 		internal static void Awake(Component c)
 		{
-			if (c._awoken || c._destroyed)
+			if (c._destroyed)
 				return;
-			c._awoken = true;
-			Call(c, "Awake");
+			if (!c._awoken)
+			{
+				c._awoken = true;
+				Call(c, "Awake");
+			}
+			if (c is Behaviour b && b.enabled)
+				Call(c, "OnEnable");
+		}
+
+		// Coroutines stop when their object is deactivated, as in Unity.
+		internal static void StopRoutines()
+		{
+			_routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
 		}
 
 		internal static void AwakeHierarchy(GameObject go)

@@ -82,6 +82,8 @@ namespace UnityEngine
 			_activeSelf = value;
 			if (value && activeInHierarchy)
 				Engine.AwakeHierarchy(this);
+			else if (!value)
+				Engine.StopRoutines();
 		}
 
 		public T AddComponent<T>() where T : Component, new()
