@@ -37,18 +37,18 @@ public class StoreManager : MonoBehaviour
 	{
 		_reference = this;
 		
-		StoreEvents backingClass_2 = new GameObject ("StoreEvents").AddComponent<StoreEvents> ();
-		backingClass_2.transform.parent = gameObject.transform;
+		StoreEvents storeEvents = new GameObject ("StoreEvents").AddComponent<StoreEvents> ();
+		storeEvents.transform.parent = gameObject.transform;
 
-		CoreEvents backingClass_1 = new GameObject ("CoreEvents").AddComponent<CoreEvents> ();
-		backingClass_1.transform.parent = gameObject.transform;
+		CoreEvents coreEvents = new GameObject ("CoreEvents").AddComponent<CoreEvents> ();
+		coreEvents.transform.parent = gameObject.transform;
 	}
 
 	void Start()
 	{
 		if (PortalManager.MyPortal == PortalNames.Bazaar || PortalManager.MyPortal == PortalNames.PlayBazaar)
 		{
-			//Step 1: Setup the Store
+			//Setup the Store
 			SoomlaStore.Initialize(new BazaarAssets());
 
 			// The payload carries the ItemId passed to BuyMarketItem, so it is reported back as
