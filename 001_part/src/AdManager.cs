@@ -106,23 +106,22 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	private void initBannerAds(AdTypes[] types)
 	{
-		GameObject child = gameObject;
 		_bannerAdsArr = new BannerAdInterface[types.Length];
 		for (int i = 0; i < _bannerAdsArr.Length; i++)
 		{
 			switch (types[i])
 			{
 				case AdTypes.Admob:
-					_bannerAdsArr[i] = child.AddComponent<AdmobBanner>();
+					_bannerAdsArr[i] = gameObject.AddComponent<AdmobBanner>();
 					// Argument order must match AdmobBanner.Init: the test flag first, then the
 					// device list.
 					_bannerAdsArr[i].Init(IsTesting,TestDevices);
 					break;
 				case AdTypes.iAd:
-					_bannerAdsArr[i] = child.AddComponent<iAdBanner>();
+					_bannerAdsArr[i] = gameObject.AddComponent<iAdBanner>();
 					break;
 				case AdTypes.Adad:
-					_bannerAdsArr[i] = child.AddComponent<AdadBanner>();
+					_bannerAdsArr[i] = gameObject.AddComponent<AdadBanner>();
 					break;
 				default:
 					Debug.LogError("shouldn't select this type " + types);
@@ -133,24 +132,23 @@ public class AdManager : MonoBehaviour
 	
 	private void initFullScreenAds(AdTypes[] types)
 	{
-		GameObject child = gameObject;
 		_fullScreenAdsArr = new FullScreenAdInterface[types.Length];
 		for (int i = 0; i < _fullScreenAdsArr.Length; i++)
 		{
 			switch (types[i])
 			{
 				case AdTypes.Admob:
-					_fullScreenAdsArr[i] = child.AddComponent<AdmobFullScreen>();
+					_fullScreenAdsArr[i] = gameObject.AddComponent<AdmobFullScreen>();
 					_fullScreenAdsArr[i].Init(IsTesting,TestDevices);
 					break;
 				case AdTypes.Chartboost:
-					_fullScreenAdsArr[i] = child.AddComponent<ChartboostFullScreen>();
+					_fullScreenAdsArr[i] = gameObject.AddComponent<ChartboostFullScreen>();
 					// Argument order must match ChartboostFullScreen.Init: Android id and
 					// signature, then Apple id and signature.
 					_fullScreenAdsArr[i].Init(AndroidChartboostAppId,AndroidChartboostAppSignature,AppleChartboostAppId,AppleChartboostAppSignature);
 					break;
 				case AdTypes.iAd:
-					_fullScreenAdsArr[i] = child.AddComponent<iAdFullScreen>();
+					_fullScreenAdsArr[i] = gameObject.AddComponent<iAdFullScreen>();
 					break;
 				default:
 					Debug.LogError("shouldn't select this type " + types);
@@ -165,14 +163,13 @@ public class AdManager : MonoBehaviour
 	/// </summary>
 	private void initVideoAds(AdTypes[] types)
 	{
-		GameObject child = gameObject;
 		_videoAdsArr = new VideoAdInterface[types.Length];
 		for (int i = 0; i < _videoAdsArr.Length; i++)
 		{
 			switch (types[i])
 			{
 				case AdTypes.Adcolony:
-					_videoAdsArr[i] = child.AddComponent<AdcolonyVideo>();
+					_videoAdsArr[i] = gameObject.AddComponent<AdcolonyVideo>();
 					_videoAdsArr[i].Init();
 					break;
 				default:
