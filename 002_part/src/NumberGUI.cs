@@ -20,7 +20,7 @@ public class NumberGUI : MonoBehaviour
 		_transform = transform;
         _digitsArr = new Animation2D[NumberOfDigits];
         for (int i=0; i<_digitsArr.Length; i++){
-            _digitsArr[i] = Instantiate(DigitPrefab) as Animation2D;
+            _digitsArr[i] = Instantiate(DigitPrefab);
             _digitsArr[i].transform.parent = _transform;
 			// Digit i goes DigitsOffset further left per place, e.g. 20, 40.
 			_digitsArr[i].transform.localPosition = new Vector3(-i*DigitsOffset, 0.0f, 0.0f);

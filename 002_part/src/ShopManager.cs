@@ -107,12 +107,12 @@ public class ShopManager : MonoBehaviour
 			
 			bgTr = ItemsDateArr[i].BackSprite.transform;
 
-			objTr = Instantiate(CoinPrefab) as Transform;
+			objTr = Instantiate(CoinPrefab);
 			objTr.parent = bgTr.parent;
 			objTr.localPosition = CoinPos;	
 			ItemsDateArr[i].CoinObj = objTr.gameObject;
 			
-			objTr = Instantiate(CoinTextPrefab) as Transform;
+			objTr = Instantiate(CoinTextPrefab);
 			objTr.parent = bgTr.parent;
 			objTr.localPosition = CoinTextPos;
 			objTr.GetComponent<TextMesh>().text = ItemsDateArr[i].Price.ToString();
