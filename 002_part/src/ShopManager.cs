@@ -129,13 +129,13 @@ public class ShopManager : MonoBehaviour
         }
 
         // When no flag is enabled the yellow flag is forced on, so one flag is always active.
-        bool enableRedFlag = true;
+        bool enableYellowFlag = true;
         for (int i=0; i<FlagItemsArr.Length; i++) {
             if (GetItemState(FlagItemsArr[i].Item) == ShopItemStates.Purchased_Enabled) {
-                enableRedFlag = false;i=FlagItemsArr.Length;
+                enableYellowFlag = false;i=FlagItemsArr.Length;
             }
         }
-        if (enableRedFlag) {
+        if (enableYellowFlag) {
             SetItemState(ShopItems.YellowFlag, ShopItemStates.Purchased_Enabled);
         }
 
