@@ -165,7 +165,7 @@ public class ShopManager : MonoBehaviour
         if (GameScene.Instance.LastRatedBundleVersion >=
             PortalManager.Instance.BundleVersionCode ||
             (PortalManager.MyPortal == PortalNames.Apple && 
-             (int)(System.DateTime.Now.Ticks/864000000000) < PortalManager.Instance.AppleReleaseDay)){
+             (int)(System.DateTime.Now.Ticks/System.TimeSpan.TicksPerDay) < PortalManager.Instance.AppleReleaseDay)){
 			RateBtnObj.SetActive(false);
 		}
 
