@@ -1,5 +1,5 @@
 /// <summary>
-/// Indexes into AudioManager's clips for the jingles; UI_Manager plays 9 for the same reward.
+/// Indexes into AudioManager's clips for the jingles.
 /// </summary>
 public enum SFXjingles
 {

@@ -423,7 +423,7 @@ public class UI_Manager : MonoBehaviour
                         ShopManager.Instance.CoinsCount += ShopManager.Instance.RateCoins * (ShopManager.Instance.FreeCoinsX2 ? 2 : 1);
                         GameScene.Instance.LastRatedBundleVersion = PortalManager.Instance.BundleVersionCode;
                         ShopManager.Instance.RateBtnObj.SetActive(false);
-                        AudioManager.Instance.PlaySFX(9);
+                        AudioManager.Instance.PlaySFX((int)SFXjingles.RateAward);
                     }
                 }
 
